@@ -59,6 +59,10 @@ namespace BrimeBex.ActiveDirectoryPassSync.Services.Services
                             statusCode = HttpStatusCode.InternalServerError;
                             return false;
                         }
+                        finally
+                        {
+                            directoryEntryCtx.Dispose();
+                        }
                     }
                     else
                     {
@@ -81,6 +85,10 @@ namespace BrimeBex.ActiveDirectoryPassSync.Services.Services
                 LogHelper.Log(JsonConvert.SerializeObject(ex, Formatting.Indented), EventLogEntryType.Error);
                 statusCode = HttpStatusCode.InternalServerError;
                 return false;
+            }
+            finally
+            {
+                directorySearch?.Dispose();
             }
         }
     }
