@@ -13,7 +13,7 @@ namespace System.DirectoryServices
         public Entry Properties { get; set; }
     }
 
-    public class DirectorySearcher : IDisposable
+    public class DirectorySearcher : ComponentModel.Component
     {
         private readonly string filter;
 
@@ -30,14 +30,9 @@ namespace System.DirectoryServices
             var entry = DirectoryEntry.Load().FirstOrDefault(e => e.TryGetValue(pair[0], out var values) && values.Contains(pair[1]));
             return entry == null ? null : new SearchResult { Properties = entry };
         }
-
-        // The stand-in holds no native handle between calls, so there is nothing to release.
-        public void Dispose()
-        {
-        }
     }
 
-    public class DirectoryEntry : IDisposable
+    public class DirectoryEntry : ComponentModel.Component
     {
         private readonly string path;
 
@@ -65,10 +60,6 @@ namespace System.DirectoryServices
             var entries = Load();
             entries[entries.FindIndex(e => e["ADsPath"].Contains(path))] = Properties;
             File.WriteAllText(Environment.GetEnvironmentVariable("ADAM_DIRECTORY"), JsonConvert.SerializeObject(entries));
-        }
-
-        public void Dispose()
-        {
         }
 
         internal static List<Entry> Load()
