@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
@@ -19,7 +18,7 @@ namespace BrimeBex.ActiveDirectoryPassSync.Services
             {
                 IEnumerable<string> headerValues = request.Headers.GetValues("authToken");
 
-                clientAuthKey = Convert.ToString(headerValues.FirstOrDefault());
+                clientAuthKey = headerValues.FirstOrDefault();
                 
             }
 
